@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using TaleWorlds.Core;
@@ -32,7 +33,7 @@ namespace HealthOnKillFix
                     try
                     {
                         // Repeated heal= lines each overwrite, so the last parsable one wins.
-                        healAmount = float.Parse(heal);
+                        healAmount = float.Parse(heal, CultureInfo.InvariantCulture);
                     } catch (Exception)
                     {
                         InformationManager.DisplayMessage(new InformationMessage("Configuration file is broken. Using default."));

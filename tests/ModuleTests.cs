@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using HealthOnKillFix;
@@ -52,6 +53,9 @@ public class ModuleTests
     {
         Assert.Equal("", Configure("heal=20"));
         Assert.Equal(110, Kill(90, 200));
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Configure("heal=1.5");
+        Assert.Equal(91.5, Kill(90, 200));
     }
 
     [Theory]
